@@ -9,19 +9,19 @@ namespace Hoplink.Ui;
 
 public sealed class CommentRow
 {
-    private readonly CommentDto _c;
+    private readonly CommentDto _comment;
     public CommentRow(CommentDto comment, ImageSource? avatar)
     {
-        _c = comment;
+        _comment = comment;
         Avatar = avatar;
     }
     public ImageSource? Avatar { get; }
-    public int Id => _c.Id;
-    public string Author => !string.IsNullOrEmpty(_c.Author) ? _c.Author! : "—";
-    public string Category => _c.Category;
-    public string Status => _c.Status;
-    public string Body => _c.Body;
-    public string CreatedAt => _c.CreatedAt;
+    public int Id => _comment.Id;
+    public string Author => !string.IsNullOrEmpty(_comment.Author) ? _comment.Author! : "—";
+    public string Category => _comment.Category;
+    public string Status => _comment.Status;
+    public string Body => _comment.Body;
+    public string CreatedAt => _comment.CreatedAt;
 
     public string Initials
     {
