@@ -48,11 +48,11 @@ public class App : IExternalApplication
             panel = application.GetRibbonPanels(tabName).FirstOrDefault(p => p.Name == panelName)!;
         }
 
-        AddPushButton(panel, typeof(Commands.AddCommentCommand).FullName!, "Добавить\nкомментарий",
+        AddPushButton(panel, typeof(AddCommentCommand).FullName!, "Добавить\nкомментарий",
             "Оставить замечание по выбранному элементу модели", Resources.icon_add, Resources.icon_add_16);
-        AddPushButton(panel, typeof(Commands.ShowCommentsCommand).FullName!, "Замечания\nэлемента",
+        AddPushButton(panel, typeof(ShowCommentsCommand).FullName!, "Замечания\nэлемента",
             "Показать попапы с замечаниями рядом с элементами в текущем виде", Resources.icon_list, Resources.icon_list_16);
-        AddPushButton(panel, typeof(Commands.SettingsCommand).FullName!, "Вход",
+        AddPushButton(panel, typeof(SettingsCommand).FullName!, "Вход",
             "Вход по логину и паролю, адрес сервера", Resources.icon_settings, Resources.icon_settings_16);
 
         return Result.Succeeded;
